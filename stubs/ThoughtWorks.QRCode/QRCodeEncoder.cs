@@ -1,7 +1,6 @@
 // Stand-in for ThoughtWorks.QRCode's QRCodeEncoder, which no registry serves: only the members
 // PrintQrcode calls, handing the encoding on to QRCoder.
 using System.Drawing;
-using System.Text;
 using QRCoder;
 
 namespace ThoughtWorks.QRCode.Codec
