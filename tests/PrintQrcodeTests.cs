@@ -28,6 +28,11 @@ namespace Tests
             string pdf = Run.Print("txt2", Run.Write("小票 receipt", "PPOSQRCODE:发票 42", "end"), "80");
             Assert.Equal(new[] { "发票 42" }, Run.QrCodes(pdf));
             Assert.Equal(new[] { "小票 receipt", ".", "end" }, Run.TextLines(pdf));
+
+            // Six codes fill more than a page: those that don't fit go on to the next.
+            string[] codes = Enumerable.Range(1, 6).Select(i => "PPOSQRCODE:code " + i).ToArray();
+            pdf = Run.Print("txt2", Run.Write(codes), "80");
+            Assert.Equal(codes.Select(c => c.Substring(11)), Run.QrCodes(pdf).OrderBy(c => c));
         }
 
         [Fact]

@@ -46,6 +46,11 @@ namespace PrintQrcode
         /// </summary>
         private static StreamReader streamToPrint;
 
+        /// <summary>
+        /// A QR line that did not fit at the foot of a page; the next page prints it first.
+        /// </summary>
+        private string heldLine;
+
         public void PrintTxt()
         {
             // Each Replace starts again from PrintTxtFile, so only the last result is kept, and it
@@ -83,7 +88,7 @@ namespace PrintQrcode
             float linesPerPage = 0;
             float yPos = 0;
             int count = 0;
-            float leftMargin = e.MarginBounds.Left;
+            float leftMargin = e.MarginBounds.Left + Left;
             float topMargin = e.MarginBounds.Top;
             string line = null;
             // Fractional result: the loop keeps drawing while count is below it, so a partial last
@@ -106,6 +111,7 @@ namespace PrintQrcode
                 e.HasMorePages = true;
             else
                 e.HasMorePages = false;
+            printFont.Dispose();
         }
 
         public void PrintTxt2()
@@ -148,9 +154,12 @@ namespace PrintQrcode
             linesPerPage = e.MarginBounds.Height /
                printFont.GetHeight(e.Graphics);
             yPos += topMargin;
-            while (count < linesPerPage &&
-               ((line = streamToPrint.ReadLine()) != null))
+            // Lines used are counted by the height drawn so far, as a QR line takes far more
+            // height than a text line.
+            while ((yPos - topMargin) / printFont.GetHeight(e.Graphics) < linesPerPage &&
+               ((line = heldLine ?? streamToPrint.ReadLine()) != null))
             {
+                heldLine = null;
 
                 // Only lines that start with the marker become QR codes; the marker elsewhere in a
                 // line prints as text.
@@ -162,8 +171,17 @@ namespace PrintQrcode
                     // stay near the middle.
                     float ftnum = getXpot(leftMargin + 10, retStr.Length);
                     Image imgbmp = getBmp(retStr);
+                    // A code that would run past the foot of the page waits for the next page,
+                    // unless it is the first line of its page.
+                    if (count > 0 && yPos + 50 + imgbmp.Height > e.MarginBounds.Bottom)
+                    {
+                        imgbmp.Dispose();
+                        heldLine = line;
+                        break;
+                    }
                     yPos += 50;
                     e.Graphics.DrawImage(imgbmp, ftnum, yPos);
+                    imgbmp.Dispose();
                     // Room below the code grows with content length; for example 130 characters
                     // adds 160 + 20 + 20 = 200.
                     yPos += 160;
@@ -208,14 +226,14 @@ namespace PrintQrcode
                 Image imgbmp = getBmp(PrintQrcodeContent);
                 yPos += 50;
                 e.Graphics.DrawImage(imgbmp, ftnum, yPos);
+                imgbmp.Dispose();
                 yPos += 140;
             }
-            // A QR line still counts as one line toward linesPerPage although it takes far more
-            // height.
             if (line != null)
                 e.HasMorePages = true;
             else
                 e.HasMorePages = false;
+            printFont.Dispose();
         }
 
         public void PrintQrcode()
@@ -247,6 +265,7 @@ namespace PrintQrcode
             System.Drawing.Image image = qrCodeEncoder.Encode(PrintQrcodeContent);
             // Placed at Left and Top in page units, ignoring margins.
             e.Graphics.DrawImage(image, new System.Drawing.Point(Left, Top));
+            image.Dispose();
            
         }
 

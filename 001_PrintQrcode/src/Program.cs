@@ -32,11 +32,13 @@ namespace PrintQrcode
                     case "qrcode":
                         if (len > 3)
                         {
-                            int left = 20;
-                            // TryParse sets left to 0 when args[3] is not a number, so a bad value
-                            // prints at the far left rather than at 20.
-                            int.TryParse(args[3], out left);
-                            print.SetPrintLeft(left);
+                            // Left is only replaced on a successful parse, so a bad value keeps
+                            // the default of 20.
+                            int left;
+                            if (int.TryParse(args[3], out left))
+                            {
+                                print.SetPrintLeft(left);
+                            }
                         }
                         print.SetPrintQrcodeContent(args[1]);
                         print.PrintQrcode();
@@ -44,9 +46,11 @@ namespace PrintQrcode
                     case "txt":
                         if (len > 3)
                         {
-                            int left = 20;
-                            int.TryParse(args[3], out left);
-                            print.SetPrintLeft(left);
+                            int left;
+                            if (int.TryParse(args[3], out left))
+                            {
+                                print.SetPrintLeft(left);
+                            }
                         }
                         print.SetPrintTxtFile(args[1]);
                         print.PrintTxt();
