@@ -7,7 +7,7 @@ namespace Tests
     {
         static string Read(string port, string workDir)
         {
-            return Run.Tool("mono", $"\"{Run.Root}/002_calvinia/bin/Debug/net48/calvinia.exe\"", workDir, "RDCARD_PORT=" + port);
+            return Run.Tool("mono", $"\"{Run.Root}/calvinia/bin/Debug/net48/calvinia.exe\"", workDir, "RDCARD_PORT=" + port);
         }
 
         [Fact]
