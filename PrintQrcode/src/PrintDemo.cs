@@ -12,7 +12,7 @@ namespace PrintQrcode
     /// </summary>
     class PrintDemo
     {
-        private string PriterName = string.Empty;
+        private string PrinterName = string.Empty;
         private string PrintTxtFile = string.Empty;
         private string PrintQrcodeContent = string.Empty;
         private int Top=20;
@@ -20,15 +20,15 @@ namespace PrintQrcode
         private int Width = 58;
         public void SetPrintName(string name)
         {
-            PriterName = name;
+            PrinterName = name;
         }
         public void SetPrintTxtFile(string txtFile)
         {
             PrintTxtFile = txtFile;
         }
-        public void SetPrintQrcodeContent(string qrcodeCentent)
+        public void SetPrintQrcodeContent(string qrcodeContent)
         {
-            PrintQrcodeContent = qrcodeCentent;
+            PrintQrcodeContent = qrcodeContent;
         }
 
         public void SetPrintLeft(int left)
@@ -63,9 +63,9 @@ namespace PrintQrcode
             try
             {
                 PrintDocument pd = new PrintDocument();
-                if (PriterName.Length > 0)
+                if (PrinterName.Length > 0)
                 {
-                    pd.PrinterSettings.PrinterName = PriterName;
+                    pd.PrinterSettings.PrinterName = PrinterName;
                 }
                 pd.DefaultPageSettings.Margins.Top = 2;
                 pd.DefaultPageSettings.Margins.Left = 0;
@@ -124,9 +124,9 @@ namespace PrintQrcode
             try
             {
                 PrintDocument pd = new PrintDocument();
-                if (PriterName.Length > 0)
+                if (PrinterName.Length > 0)
                 {
-                    pd.PrinterSettings.PrinterName = PriterName;
+                    pd.PrinterSettings.PrinterName = PrinterName;
                 }
                 pd.DefaultPageSettings.Margins.Top = 2;
                 pd.DefaultPageSettings.Margins.Left = 0;
@@ -166,11 +166,11 @@ namespace PrintQrcode
                 int currIndex = line.IndexOf("PPOSQRCODE:");
                 if (currIndex == 0)
                 {
-                    string retStr = line.Replace("PPOSQRCODE:", "");
+                    string qrcodeContent = line.Replace("PPOSQRCODE:", "");
                     // Longer content gives a larger code, so it is shifted less to the right to
                     // stay near the middle.
-                    float ftnum = getXpot(leftMargin + 10, retStr.Length);
-                    Image imgbmp = getBmp(retStr);
+                    float xPos = getXpos(leftMargin + 10, qrcodeContent.Length);
+                    Image imgbmp = getBmp(qrcodeContent);
                     // A code that would run past the foot of the page waits for the next page,
                     // unless it is the first line of its page.
                     if (count > 0 && yPos + 50 + imgbmp.Height > e.MarginBounds.Bottom)
@@ -180,25 +180,25 @@ namespace PrintQrcode
                         break;
                     }
                     yPos += 50;
-                    e.Graphics.DrawImage(imgbmp, ftnum, yPos);
+                    e.Graphics.DrawImage(imgbmp, xPos, yPos);
                     imgbmp.Dispose();
                     // Room below the code grows with content length; for example 130 characters
                     // adds 160 + 20 + 20 = 200.
                     yPos += 160;
-                    if (retStr.Length > 100)
+                    if (qrcodeContent.Length > 100)
                     {
                         yPos += 20;
                     }
-                    if (retStr.Length > 120)
+                    if (qrcodeContent.Length > 120)
                     {
                         yPos += 20;
                     }
 
-                    if (retStr.Length > 140)
+                    if (qrcodeContent.Length > 140)
                     {
                         yPos += 20;
                     }
-                    if (retStr.Length > 160)
+                    if (qrcodeContent.Length > 160)
                     {
                         yPos += 20;
                     }
@@ -222,10 +222,10 @@ namespace PrintQrcode
             ///补上二维码
             if (PrintQrcodeContent.Length > 0)
             {
-                float ftnum = getXpot(leftMargin + 10, PrintQrcodeContent.Length);
+                float xPos = getXpos(leftMargin + 10, PrintQrcodeContent.Length);
                 Image imgbmp = getBmp(PrintQrcodeContent);
                 yPos += 50;
-                e.Graphics.DrawImage(imgbmp, ftnum, yPos);
+                e.Graphics.DrawImage(imgbmp, xPos, yPos);
                 imgbmp.Dispose();
                 yPos += 140;
             }
@@ -242,9 +242,9 @@ namespace PrintQrcode
             // StandardPrintController prints without the progress dialog the default controller
             // shows.
             pd.PrintController = new StandardPrintController();
-            if (PriterName.Length > 0)
+            if (PrinterName.Length > 0)
             {
-                pd.PrinterSettings.PrinterName = PriterName;
+                pd.PrinterSettings.PrinterName = PrinterName;
             }
             pd.DefaultPageSettings.Margins.Top = 2;
             pd.DefaultPageSettings.Margins.Left = 0;
@@ -274,7 +274,7 @@ namespace PrintQrcode
         /// to 10 below 80; 80 mm adds 80 below 20 down to 10 below 160. Longer content, or any
         /// other width, adds nothing.
         /// </summary>
-        private float getXpot(float leftMargin,int len)
+        private float getXpos(float leftMargin,int len)
         {
             float x = leftMargin;
 
