@@ -361,8 +361,7 @@ namespace PrintQrcode
             qrCodeEncoder.QRCodeScale = 4;
             qrCodeEncoder.QRCodeVersion = 0;
             qrCodeEncoder.QRCodeErrorCorrect = QRCodeEncoder.ERROR_CORRECTION.M;
-            System.Drawing.Image image = qrCodeEncoder.Encode(qrcodeContent);
-            return image;
+            return qrCodeEncoder.Encode(qrcodeContent);
         }
 
 
